@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using MasterOpc.Engine;
 using MasterOpc;
 
-using ALVAVIOSystem.Library;
+using INSATSystem.Library;
 using MasterOpc_Gui;
 using PrilaNo.Diagnostics;
 

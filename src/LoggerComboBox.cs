@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 using DarkGray.OpcServer;
 using System.Collections;
-using ALVAVIOSystem.Library;
-using ALVAVIOSystem.Library.Timing.Monitoring;
+using INSATSystem.Library;
+using INSATSystem.Library.Timing.Monitoring;
 
 namespace MasterOpc_Gui
 {

@@ -11,7 +11,8 @@ using INSATSystem.Library;
 using INSATSystem.Library.Functors;
 using INSATSystem.Library.GUI;
 using INSATSystem.Library.Timing.Monitoring;
-using SoftTech.Diagnostics;
+using PrilaNo.Diagnostics;
+using INSATSystem.Library.Logging;
 
 using MasterOpc.Configurator;
 using MasterOpc.Configurator.GUI;

@@ -7,7 +7,7 @@ using MasterOpc.Configurator;
 
 using WeifenLuo.WinFormsUI;
 using TreeViewMS;
-using ALVAVIOSystem.Library;
+using INSATSystem.Library;
 using PrilaNo.Diagnostics;
 using DarkGray;
 using NineRays.Windows.Actions;

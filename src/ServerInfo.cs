@@ -1,11 +1,11 @@
 using System;
 using MasterOpc;
 using MasterOpc.Engine;
-using ALVAVIOSystem.Library;
+using INSATSystem.Library;
 using System.Collections;
 using System.Windows.Forms;
 using System.ComponentModel;
-using DisplayNameAttribute = ALVAVIOSystem.Library.DisplayNameAttribute;
+using DisplayNameAttribute = INSATSystem.Library.DisplayNameAttribute;
 
 namespace MasterOpc_Gui
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MasterOpc.Configurator;
-using ALVAVIOSystem.Library.GUI;
+using INSATSystem.Library.GUI;
 using System.Collections;
 
 namespace MasterOpc_Gui

@@ -7,8 +7,8 @@ using TreeViewMS;
 
 using MasterOpc.Configurator.GUI;
 
-using ALVAVIOSystem.Library;
-using ALVAVIOSystem.Library.Timing.Monitoring;
+using INSATSystem.Library;
+using INSATSystem.Library.Timing.Monitoring;
 
 namespace MasterOpc_Gui
 {
