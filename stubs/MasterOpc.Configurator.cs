@@ -784,6 +784,7 @@ namespace MasterOpc.Configurator
             {
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.Indent = true;
+                settings.OmitXmlDeclaration = true;
                 return settings;
             }
         }

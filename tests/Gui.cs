@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -64,7 +65,7 @@ namespace MasterOpc_Gui.Tests
         public void Click(string menuItemField)
         {
             Field<MenuItem>(menuItemField).PerformClick();
-            Pump(300);
+            Pump(500);
         }
 
         public TreeNode Node(SchemeElement element)
@@ -93,6 +94,90 @@ namespace MasterOpc_Gui.Tests
             Pump(600);
             Tree.SelectedNode = Node(element);
             Pump(300);
+        }
+
+        /// <summary>
+        /// Runs the action on the next shown form the match finds, from a timer that ticks in the
+        /// dialog's own message loop.
+        /// </summary>
+        public static void OnDialog(Func<Form, bool> match, Action<Form> action)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (form.Visible && match(form))
+                    {
+                        timer.Dispose();
+                        form.BeginInvoke((MethodInvoker)delegate { action(form); });
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        public static void AnswerMessageBox(DialogResult result)
+        {
+            OnDialog(f => f.GetType().Name.Contains("MessageBox"),
+                f => f.DialogResult = result);
+        }
+
+        /// <summary>
+        /// Answers the next file dialog with the file name, or cancels it when fileName is null.
+        /// </summary>
+        public static void AnswerFileDialog(string fileName)
+        {
+            OnDialog(f => f.GetType().Name == "DialogForm", f =>
+            {
+                object dialog = Private(f, "owner");
+                if (fileName != null)
+                {
+                    ((ComboBox)Private(dialog, "fileNameComboBox")).Text = fileName;
+                }
+                ((Button)Private(dialog, fileName == null ? "cancelButton" : "openSaveButton")).PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// Answers the next SimpleInput with the text and OK.
+        /// </summary>
+        public static void AnswerInput(string text)
+        {
+            OnDialog(f => f is INSATSystem.Library.GUI.SimpleInput, f =>
+            {
+                f.Controls.Find("textBox_Value", true)[0].Text = text;
+                ((Button)f.Controls.Find("button_OK", true)[0]).PerformClick();
+            });
+        }
+
+        public static object Private(object obj, string name)
+        {
+            for (Type type = obj.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field != null)
+                {
+                    return field.GetValue(obj);
+                }
+            }
+            throw new MissingFieldException(name);
+        }
+
+        /// <summary>
+        /// A file name in the test's settings folder.
+        /// </summary>
+        public string File(string name)
+        {
+            System.IO.Directory.CreateDirectory(ConfigDirectory);
+            return Path.Combine(ConfigDirectory, name);
+        }
+
+        public string[] Messages
+        {
+            get { return Core.Logger.GetNewMessages(-1).Select(m => m.Message).ToArray(); }
         }
 
         public void Dispose()

@@ -1,0 +1,184 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MasterOpc.Configurator;
+using Xunit;
+
+namespace MasterOpc_Gui.Tests
+{
+    public class FileTests
+    {
+        private static DeviceElement AddDevice(Gui gui, string name)
+        {
+            DeviceElement device = new DeviceElement(name);
+            gui.Core.Server.Children.Add(device);
+            Gui.Pump(600);
+            return device;
+        }
+
+        private static bool IsProjectChanged(Gui gui)
+        {
+            return (bool)typeof(MainForm).GetProperty("IsProjectChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gui.Form);
+        }
+
+        [Fact]
+        public void NewAsksToSaveAChangedProjectAndCancelKeepsIt()
+        {
+            using (Gui gui = new Gui())
+            {
+                DeviceElement device = AddDevice(gui, "Device1");
+                Gui.AnswerMessageBox(DialogResult.Cancel);
+                gui.Click("New_MenuItem");
+                Assert.Same(device, gui.Core.Server.Children[0]);
+
+                Gui.AnswerMessageBox(DialogResult.No);
+                gui.Click("New_MenuItem");
+                Assert.Empty(gui.Core.Server.Children);
+                Assert.Single(gui.Tree.Nodes);
+                Assert.Empty(gui.Tree.Nodes[0].Nodes);
+            }
+        }
+
+        [Fact]
+        public void SaveAsThenOpenGivesTheSameTreeAndTitle()
+        {
+            using (Gui gui = new Gui())
+            {
+                AddDevice(gui, "Device1").Children.Add(new GroupElement("Group1"));
+                string file = gui.File("plant.mopc");
+                Gui.AnswerFileDialog(file);
+                gui.Click("SaveAs_MenuItem");
+                Assert.True(File.Exists(file));
+                Assert.False(IsProjectChanged(gui));
+
+                gui.Click("New_MenuItem");
+                Gui.AnswerFileDialog(file);
+                gui.Click("Open_MenuItem");
+                Gui.Pump(600);
+                Assert.Equal("plant [ MasterOpc сервер - Имитатор устройств - Демо ] " + file, gui.Form.Text.Trim());
+                Assert.Equal("Device1", gui.Tree.Nodes[0].Nodes[0].Text);
+                Assert.Equal("Group1", gui.Tree.Nodes[0].Nodes[0].Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void CancelledSaveAsLeavesAMessage()
+        {
+            using (Gui gui = new Gui())
+            {
+                Gui.AnswerFileDialog(null);
+                gui.Click("SaveAs_MenuItem");
+                Assert.Contains("Сохранение действие отменено", gui.Messages);
+            }
+        }
+
+        [Fact]
+        public void SaveWritesTheCurrentFileAndResetsTheChangeMark()
+        {
+            using (Gui gui = new Gui())
+            {
+                string file = gui.File("plant.mopc");
+                gui.Core.Schemer.Save(file);
+                Gui.AnswerFileDialog(file);
+                gui.Click("Open_MenuItem");
+                Gui.Pump(600);
+                AddDevice(gui, "Device7");
+                Assert.True(IsProjectChanged(gui));
+
+                gui.Click("Save_MenuItem");
+                Gui.Pump(600);
+                Assert.Contains("Device7", File.ReadAllText(file));
+                Assert.False(IsProjectChanged(gui));
+            }
+        }
+
+        [Fact]
+        public void ExportWritesCommentedXmlThatImportReadsBack()
+        {
+            using (Gui gui = new Gui())
+            {
+                AddDevice(gui, "Device1").Children.Add(new VariableElement("Var1"));
+                string file = gui.File("export.xml");
+                Gui.AnswerFileDialog(file);
+                gui.Click("Export_MenuItem");
+                Gui.Pump(500);
+                Assert.Contains("<!-- Переменная «Var1» -->", File.ReadAllText(file));
+
+                Gui.AnswerMessageBox(DialogResult.No);
+                gui.Click("New_MenuItem");
+                Gui.AnswerFileDialog(file);
+                gui.Click("Import_MenuItem");
+                Gui.Pump(600);
+                Assert.Equal("Var1", gui.Tree.Nodes[0].Nodes[0].Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void SetDefaultMarksTheTitleAndTheNextStartLoadsIt()
+        {
+            string directory;
+            string file;
+            using (Gui gui = new Gui())
+            {
+                directory = gui.ConfigDirectory;
+                file = gui.File("default.mopc");
+                AddDevice(gui, "Device1");
+                gui.Core.Schemer.Save(file);
+                Gui.AnswerMessageBox(DialogResult.No);
+                Gui.AnswerFileDialog(file);
+                gui.Click("Open_MenuItem");
+                gui.Click("SetAsDefault_MenuItem");
+                Gui.Pump(600);
+                Assert.StartsWith("! default [", gui.Form.Text);
+                gui.Form.Close();
+            }
+            using (Gui gui = new Gui(directory))
+            {
+                Assert.Equal(file, gui.Core.Schemer.FileName);
+                Assert.Equal("Device1", gui.Tree.Nodes[0].Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void ClosingAChangedProjectAsksAndCancelKeepsTheWindow()
+        {
+            using (Gui gui = new Gui())
+            {
+                AddDevice(gui, "Device1");
+                Gui.AnswerMessageBox(DialogResult.Cancel);
+                gui.Form.Close();
+                Gui.Pump(300);
+                Assert.True(gui.Form.Visible);
+                Assert.Contains("Сохранение действие отменено", gui.Messages);
+
+                Gui.AnswerMessageBox(DialogResult.No);
+                gui.Form.Close();
+                Gui.Pump(300);
+                Assert.True(gui.Form.IsDisposed);
+                Assert.True(File.Exists(Path.Combine(gui.ConfigDirectory, "dockConfig.xml")));
+            }
+        }
+
+        [Fact]
+        public void WindowPlaceColumnWidthsAndLayoutComeBackAtTheNextStart()
+        {
+            string directory;
+            using (Gui gui = new Gui())
+            {
+                directory = gui.ConfigDirectory;
+                gui.Form.Bounds = new System.Drawing.Rectangle(30, 40, 900, 650);
+                DataGridColumnsHlp.SetWidthes(new[] { 44, 150, 333 }, gui.Field<Logger_Control>("loggerControl").DataGrid);
+                WeifenLuo.WinFormsUI.DockContent tree = gui.DockPanel.Contents.Single(c => c.Text == "Переменные");
+                gui.DockPanel.GetTabMenu(tree).MenuItems[3].PerformClick();
+                Gui.Pump(700);
+                gui.Form.Close();
+            }
+            using (Gui gui = new Gui(directory))
+            {
+                Assert.Equal(new System.Drawing.Rectangle(30, 40, 900, 650), gui.Form.Bounds);
+                Assert.Equal(new[] { 44, 150, 333 }, DataGridColumnsHlp.GetWidthes(gui.Field<Logger_Control>("loggerControl").DataGrid));
+                Assert.Equal("Right", gui.DockPanel.Contents.Single(c => c.Text == "Переменные").DockArea);
+            }
+        }
+    }
+}
