@@ -17,6 +17,7 @@ namespace ALVAVIOWindowHelp
     public class DataTableHlp
     {
         readonly DataTable _table;
+        DataGrid _grid;
         readonly List<PropertyInfo> _properties = new List<PropertyInfo>();
         int _rowsMaximum;
         int _rowsMinimum;
@@ -63,6 +64,7 @@ namespace ALVAVIOWindowHelp
                 grid.TableStyles.Clear();
                 grid.TableStyles.Add(tableStyle);
                 grid.DataSource = _table;
+                _grid = grid;
             }
         }
 
@@ -108,6 +110,7 @@ namespace ALVAVIOWindowHelp
             }
             _table.Rows.Add(row);
             TrimRows();
+            RefreshGrid();
         }
 
         /// <summary>
@@ -116,6 +119,18 @@ namespace ALVAVIOWindowHelp
         public void Clear()
         {
             _table.Rows.Clear();
+            RefreshGrid();
+        }
+
+        /// <summary>
+        /// Mono's read-only DataGrid shows rows added after binding only once its list is refreshed.
+        /// </summary>
+        void RefreshGrid()
+        {
+            if (_grid != null && _grid.BindingContext != null)
+            {
+                ((CurrencyManager)_grid.BindingContext[_table]).Refresh();
+            }
         }
 
         /// <summary>

@@ -165,6 +165,11 @@ namespace MasterOpc.Client
             if (OpcClient != null)
             {
                 OpcClient.Read(table);
+                // Mono's read-only DataGrid shows new rows only once its list is refreshed.
+                if (dataGrid.BindingContext != null)
+                {
+                    ((CurrencyManager)dataGrid.BindingContext[table]).Refresh();
+                }
             }
         }
 
