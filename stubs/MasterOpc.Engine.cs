@@ -714,7 +714,7 @@ namespace MasterOpc.Engine
     }
 
     /// <summary>
-    /// Driver libraries lie in ServerLibraries beside the program, custom ones in
+    /// Driver libraries lie in ServerLibraries beside the program's assemblies, custom ones in
     /// Config.LibrariesFolder; both folders are read on every call.
     /// </summary>
     public class SchemeLibraryManager
@@ -729,7 +729,7 @@ namespace MasterOpc.Engine
 
         public ICollection DriverSchemeLibraryHeaders
         {
-            get { return ReadHeaders(Path.Combine(Application.StartupPath, "ServerLibraries")); }
+            get { return ReadHeaders(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServerLibraries")); }
         }
 
         public ICollection CustomSchemeLibraryHeaders

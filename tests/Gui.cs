@@ -119,16 +119,31 @@ namespace MasterOpc_Gui.Tests
             timer.Start();
         }
 
-        public static void AnswerMessageBox(DialogResult result)
+        /// <summary>
+        /// Answers the next message box; then runs after it, e.g. to answer the next dialog.
+        /// </summary>
+        public static void AnswerMessageBox(DialogResult result, Action then = null)
         {
-            OnDialog(f => f.GetType().Name.Contains("MessageBox"),
-                f => f.DialogResult = result);
+            OnDialog(f => f.GetType().Name.Contains("MessageBox"), f =>
+            {
+                MessageBoxText = (string)Private(f, "msgbox_text");
+                f.DialogResult = result;
+                if (then != null)
+                {
+                    then();
+                }
+            });
         }
+
+        /// <summary>
+        /// The text of the last message box answered.
+        /// </summary>
+        public static string MessageBoxText;
 
         /// <summary>
         /// Answers the next file dialog with the file name, or cancels it when fileName is null.
         /// </summary>
-        public static void AnswerFileDialog(string fileName)
+        public static void AnswerFileDialog(string fileName, Action then = null)
         {
             OnDialog(f => f.GetType().Name == "DialogForm", f =>
             {
@@ -138,19 +153,45 @@ namespace MasterOpc_Gui.Tests
                     ((ComboBox)Private(dialog, "fileNameComboBox")).Text = fileName;
                 }
                 ((Button)Private(dialog, fileName == null ? "cancelButton" : "openSaveButton")).PerformClick();
+                if (then != null)
+                {
+                    then();
+                }
             });
         }
 
         /// <summary>
         /// Answers the next SimpleInput with the text and OK.
         /// </summary>
-        public static void AnswerInput(string text)
+        public static void AnswerInput(string text, Action then = null)
         {
             OnDialog(f => f is INSATSystem.Library.GUI.SimpleInput, f =>
             {
                 f.Controls.Find("textBox_Value", true)[0].Text = text;
                 ((Button)f.Controls.Find("button_OK", true)[0]).PerformClick();
+                if (then != null)
+                {
+                    then();
+                }
             });
+        }
+
+        /// <summary>
+        /// Raises the menu's Popup as opening it does, so the items added on popup are there.
+        /// </summary>
+        public void Popup(string menuField)
+        {
+            Menu menu = Field<Menu>(menuField);
+            menu.GetType().GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Clicks the item of the menu, found by its text.
+        /// </summary>
+        public void Click(string menuField, string itemText)
+        {
+            Field<Menu>(menuField).MenuItems.Cast<MenuItem>().Single(m => m.Text == itemText).PerformClick();
+            Pump(500);
         }
 
         public static object Private(object obj, string name)
