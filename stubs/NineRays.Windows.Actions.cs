@@ -325,6 +325,7 @@ namespace NineRays.Windows.Actions
         // target (MenuItem or ToolBarButton) -> Action
         private readonly Hashtable bindings = new Hashtable();
         private readonly ArrayList hookedToolBars = new ArrayList();
+        private readonly ArrayList hookedMenus = new ArrayList();
         private bool disposed;
 
         /// <summary>Creates the list, adds it to the container and to the lists UpdateActionLists serves.</summary>
@@ -434,6 +435,20 @@ namespace NineRays.Windows.Actions
         {
             foreach (DictionaryEntry entry in this.bindings)
             {
+                // A menu that pops up shows the enabled states of now, not of the last update.
+                MenuItem item = entry.Key as MenuItem;
+                if (item != null && item.Parent != null && !this.hookedMenus.Contains(item.Parent))
+                {
+                    if (item.Parent is ContextMenu)
+                    {
+                        ((ContextMenu)item.Parent).Popup += new EventHandler(this.Menu_Popup);
+                    }
+                    else if (item.Parent is MenuItem)
+                    {
+                        ((MenuItem)item.Parent).Popup += new EventHandler(this.Menu_Popup);
+                    }
+                    this.hookedMenus.Add(item.Parent);
+                }
                 ToolBarButton button = entry.Key as ToolBarButton;
                 if (button == null || button.Parent == null || this.hookedToolBars.Contains(button.Parent))
                 {
@@ -442,6 +457,11 @@ namespace NineRays.Windows.Actions
                 button.Parent.ButtonClick += new ToolBarButtonClickEventHandler(this.ToolBar_ButtonClick);
                 this.hookedToolBars.Add(button.Parent);
             }
+        }
+
+        private void Menu_Popup(object sender, EventArgs e)
+        {
+            UpdateActionLists();
         }
 
         private void MenuItem_Click(object sender, EventArgs e)
