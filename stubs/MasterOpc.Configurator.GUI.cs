@@ -90,6 +90,10 @@ namespace MasterOpc.Configurator.GUI
                     node = new TreeNode();
                     node.Tag = element;
                     nodes.Insert(index, node);
+                    if (node.Parent != null)
+                    {
+                        node.Parent.Expand();
+                    }
                 }
                 else if (node.Index != index)
                 {
@@ -680,11 +684,12 @@ namespace MasterOpc.Configurator.GUI
                 {
                     if (property.PropertyType == typeof(int) && !property.IsReadOnly)
                     {
-                        propertyBox.Items.Add(property.Name);
+                        propertyBox.Items.Add(property);
                     }
                 }
             }
             propertyBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            propertyBox.DisplayMember = "DisplayName";
             if (propertyBox.Items.Count > 0)
             {
                 propertyBox.SelectedIndex = 0;
@@ -721,10 +726,11 @@ namespace MasterOpc.Configurator.GUI
 
         private void ok_Click(object sender, EventArgs e)
         {
+            this.ValidateChildren();
             if (propertyBox.SelectedItem != null)
             {
                 args.Editor.ExecuteAction("IncrementProperties",
-                    new object[] { propertyBox.SelectedItem, (int)startBox.Value, (int)stepBox.Value });
+                    new object[] { ((PropertyDescriptor)propertyBox.SelectedItem).Name, (int)startBox.Value, (int)stepBox.Value });
             }
             this.DialogResult = DialogResult.OK;
         }
