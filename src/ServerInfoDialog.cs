@@ -22,7 +22,12 @@ namespace MasterOpc_Gui
 			this.propertyGrid.Dock = DockStyle.Fill;
 			this.propertyGrid.ToolbarVisible = false;
 			this.propertyGrid.SelectedObject = new ServerInfo( core );
+			Button close = new Button();
+			close.Text = "Закрыть";
+			close.Dock = DockStyle.Bottom;
+			close.Click += delegate { this.Close(); };
 			this.Controls.Add( this.propertyGrid );
+			this.Controls.Add( close );
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace INSATSystem.Library.Logging
         /// <summary>
         /// Most entries the in-memory log keeps (older ones are dropped).
         /// </summary>
-        public const int MaxLines = 1000;
+        public const int MaxLines = 200;
 
         static readonly object _sync = new object();
         static readonly Queue<string> _lines = new Queue<string>();
