@@ -25,12 +25,11 @@ namespace INSATSystem.Library.Logging
         static readonly Queue<string> _lines = new Queue<string>();
         static long _writtenCount;
         static TextWriterTraceListener _fileListener;
-        static string _logFileName;
         static TraceForm _traceForm;
 
         /// <summary>
-        /// Adds a TextWriterTraceListener writing to a log file in the temp folder (see
-        /// LogFileName) and sets Trace.AutoFlush. A second call does nothing.
+        /// Adds a TextWriterTraceListener writing to a log file in the temp folder (named after
+        /// the application domain) and sets Trace.AutoFlush. A second call does nothing.
         /// </summary>
         public static void EnableLogging()
         {
@@ -43,21 +42,8 @@ namespace INSATSystem.Library.Logging
                     baseName = "trace";
                 string fileName = Path.Combine(Path.GetTempPath(), baseName + ".log");
                 _fileListener = new TextWriterTraceListener(fileName, "INSATSystem.Library.Logging.Logger");
-                _logFileName = fileName;
                 Trace.Listeners.Add(_fileListener);
                 Trace.AutoFlush = true;
-            }
-        }
-
-        /// <summary>
-        /// Path of the log file; null until EnableLogging has been called.
-        /// </summary>
-        public static string LogFileName
-        {
-            get
-            {
-                lock (_sync)
-                    return _logFileName;
             }
         }
 
@@ -77,23 +63,15 @@ namespace INSATSystem.Library.Logging
         }
 
         /// <summary>
-        /// The entries of the in-memory log, oldest first.
-        /// </summary>
-        public static string[] Lines
-        {
-            get
-            {
-                lock (_sync)
-                    return _lines.ToArray();
-            }
-        }
-
-        /// <summary>
         /// The in-memory log as text, one entry per line.
         /// </summary>
         public static string Text
         {
-            get { return string.Join(Environment.NewLine, Lines); }
+            get
+            {
+                lock (_sync)
+                    return string.Join(Environment.NewLine, _lines.ToArray());
+            }
         }
 
         /// <summary>

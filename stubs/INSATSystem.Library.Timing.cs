@@ -26,7 +26,6 @@ namespace INSATSystem.Library.Timing.Monitoring
         readonly object _lock = new object();
         long _tickCount;
         TimeSpan _totalTime;
-        TimeSpan _lastTime;
         TimeSpan _maxTime;
 
         internal TimerInfo(string name, System.Windows.Forms.Timer timer)
@@ -71,11 +70,6 @@ namespace INSATSystem.Library.Timing.Monitoring
             get { lock (_lock) return _totalTime; }
         }
 
-        /// <summary>Time spent in the last measured tick.</summary>
-        public TimeSpan LastTime
-        {
-            get { lock (_lock) return _lastTime; }
-        }
 
         /// <summary>Longest measured tick.</summary>
         public TimeSpan MaxTime
@@ -105,7 +99,6 @@ namespace INSATSystem.Library.Timing.Monitoring
             TimeSpan elapsed = _stopwatch.Elapsed;
             lock (_lock)
             {
-                _lastTime = elapsed;
                 _totalTime += elapsed;
                 if (elapsed > _maxTime)
                     _maxTime = elapsed;

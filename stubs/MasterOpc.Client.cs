@@ -158,9 +158,9 @@ namespace MasterOpc.Client
         }
 
         /// <summary>
-        /// Reads the items again; the timer calls it.
+        /// Reads the items again, twice a second.
         /// </summary>
-        public void RefreshItems()
+        private void timer_Tick(object sender, EventArgs e)
         {
             if (OpcClient != null)
             {
@@ -171,11 +171,6 @@ namespace MasterOpc.Client
                     ((CurrencyManager)dataGrid.BindingContext[table]).Refresh();
                 }
             }
-        }
-
-        private void timer_Tick(object sender, EventArgs e)
-        {
-            RefreshItems();
         }
 
         protected override void Dispose(bool disposing)

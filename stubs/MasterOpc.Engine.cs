@@ -266,7 +266,7 @@ namespace MasterOpc.Engine
         /// <summary>
         /// The element with the given full name ("" is the server), or null.
         /// </summary>
-        public SchemeElement FindElement(string fullName)
+        private SchemeElement FindElement(string fullName)
         {
             foreach (SchemeElement element in root.GetSubtree())
             {
@@ -528,14 +528,6 @@ namespace MasterOpc.Engine
         }
 
         /// <summary>
-        /// When the polling started; the licence's runtime interval counts from here.
-        /// </summary>
-        public DateTime RunTimeStart
-        {
-            get { return runTimeStart; }
-        }
-
-        /// <summary>
         /// One round of polling: stops when the licence's runtime is used up, else polls every
         /// started device.
         /// </summary>
@@ -595,11 +587,11 @@ namespace MasterOpc.Engine
         {
             DeviceElement device = variable.Device;
             string address = string.Format("{0}:{1}", device.Address, variable.Address);
-            logger.AddFrame(device.Name, "->", "READ " + address);
+            logger.AddFrame(device.Name, LoggerFrame.Request, "READ " + address);
             variable.Value = variable.DeviceValue;
             variable.Quality = "Good";
             variable.Timestamp = DateTime.Now;
-            logger.AddFrame(device.Name, "<-", address + "=" + variable.DeviceValue);
+            logger.AddFrame(device.Name, LoggerFrame.Answer, address + "=" + variable.DeviceValue);
         }
     }
 
