@@ -195,35 +195,6 @@ namespace INSATSystem.Library.GUI
     }
 
     /// <summary>
-    /// On every Popup of a menu item, appends the delegate's items to its sub-items (replacing
-    /// the items it appended the previous time).
-    /// </summary>
-    public class AdditionalMenuItems
-    {
-        readonly MenuItem _menuItem;
-        readonly GetItemsDelegate _getItems;
-        readonly ArrayList _added = new ArrayList();
-
-        /// <summary>
-        /// Hooks the Popup event of menuItem.
-        /// </summary>
-        /// <param name="menuItem">Пункт, в подменю которого добавляются пункты.</param>
-        /// <param name="getItems">Источник пунктов.</param>
-        public AdditionalMenuItems(MenuItem menuItem, GetItemsDelegate getItems)
-        {
-            _menuItem = menuItem;
-            _getItems = getItems;
-            AdditionalMenuHlp.HookPopup(menuItem, new EventHandler(OnPopup));
-        }
-
-        void OnPopup(object sender, EventArgs e)
-        {
-            AdditionalMenuHlp.RemoveAdded(_menuItem, _added);
-            AdditionalMenuHlp.Insert(_menuItem, -1, _getItems, _added);
-        }
-    }
-
-    /// <summary>
     /// On every Popup of a menu (MenuItem or ContextMenu), appends the delegate's items at its
     /// end (replacing the items it appended the previous time).
     /// </summary>
@@ -249,6 +220,42 @@ namespace INSATSystem.Library.GUI
         {
             AdditionalMenuHlp.RemoveAdded(_menu, _added);
             AdditionalMenuHlp.Insert(_menu, -1, _getItems, _added);
+        }
+    }
+
+    /// <summary>
+    /// On every Popup of a menu item, appends the delegate's items to its sub-items (replacing
+    /// the items it appended the previous time).
+    /// </summary>
+    public class AdditionalMenuItems : AdditionalMenuHideItems
+    {
+        public AdditionalMenuItems(MenuItem menuItem, GetItemsDelegate getItems)
+            : base(menuItem, getItems)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A form shown once: created and shown when there is none, else the open one activated.
+    /// </summary>
+    internal static class SingleForm
+    {
+        public static T Show<T>(ref T form) where T : Form, new()
+        {
+            if (form == null || form.IsDisposed)
+            {
+                form = new T();
+                form.Show();
+            }
+            else
+            {
+                if (form.WindowState == FormWindowState.Minimized)
+                    form.WindowState = FormWindowState.Normal;
+                if (!form.Visible)
+                    form.Show();
+                form.Activate();
+            }
+            return form;
         }
     }
 

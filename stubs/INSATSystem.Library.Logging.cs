@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using INSATSystem.Library.GUI;
 
 namespace INSATSystem.Library.Logging
 {
@@ -92,20 +93,7 @@ namespace INSATSystem.Library.Logging
         /// <returns>The form.</returns>
         public static Form ShowTraceForm()
         {
-            if (_traceForm == null || _traceForm.IsDisposed)
-            {
-                _traceForm = new TraceForm();
-                _traceForm.Show();
-            }
-            else
-            {
-                if (_traceForm.WindowState == FormWindowState.Minimized)
-                    _traceForm.WindowState = FormWindowState.Normal;
-                if (!_traceForm.Visible)
-                    _traceForm.Show();
-                _traceForm.Activate();
-            }
-            return _traceForm;
+            return SingleForm.Show(ref _traceForm);
         }
 
         /// <summary>

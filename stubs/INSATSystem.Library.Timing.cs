@@ -12,6 +12,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
+using INSATSystem.Library.GUI;
 
 namespace INSATSystem.Library.Timing.Monitoring
 {
@@ -200,20 +201,7 @@ namespace INSATSystem.Library.Timing.Monitoring
         /// <returns>The form.</returns>
         public Form CreateFormIfNotExists()
         {
-            if (_form == null || _form.IsDisposed)
-            {
-                _form = new TimingMonitoringForm();
-                _form.Show();
-            }
-            else
-            {
-                if (_form.WindowState == FormWindowState.Minimized)
-                    _form.WindowState = FormWindowState.Normal;
-                if (!_form.Visible)
-                    _form.Show();
-                _form.Activate();
-            }
-            return _form;
+            return SingleForm.Show(ref _form);
         }
     }
 
@@ -324,20 +312,7 @@ namespace INSATSystem.Library.Timing.Monitoring
         /// <returns>The form.</returns>
         public static ThreadMonitoringForm ShowForm()
         {
-            if (_form == null || _form.IsDisposed)
-            {
-                _form = new ThreadMonitoringForm();
-                _form.Show();
-            }
-            else
-            {
-                if (_form.WindowState == FormWindowState.Minimized)
-                    _form.WindowState = FormWindowState.Normal;
-                if (!_form.Visible)
-                    _form.Show();
-                _form.RefreshList();
-                _form.Activate();
-            }
+            SingleForm.Show(ref _form).RefreshList();
             return _form;
         }
 
