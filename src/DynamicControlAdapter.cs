@@ -44,6 +44,9 @@ namespace MasterOpc_Gui
                 if (childControl != null)
                 {
                     childControl.Visible = false;
+                    // A control being released lays out no more: Mono's DataGrid would add its
+                    // disposed scrollbars back while its children are cleared.
+                    childControl.SuspendLayout();
                     // Children are released first, depth-first, before their parent is disposed.
                     RemoveAllChilds(childControl);
                     childControl.Dispose();

@@ -162,14 +162,12 @@ namespace MasterOpc.Client
         /// </summary>
         private void timer_Tick(object sender, EventArgs e)
         {
-            if (OpcClient != null)
+            // A page outside the window has no grid to show the values in.
+            if (OpcClient != null && dataGrid.IsHandleCreated)
             {
                 OpcClient.Read(table);
                 // Mono's read-only DataGrid shows new rows only once its list is refreshed.
-                if (dataGrid.BindingContext != null)
-                {
-                    ((CurrencyManager)dataGrid.BindingContext[table]).Refresh();
-                }
+                ((CurrencyManager)dataGrid.BindingContext[table]).Refresh();
             }
         }
 

@@ -68,6 +68,8 @@ namespace MasterOpc.Configurator.GUI
             if (isNewRoot && tree.Nodes.Count > 0)
             {
                 tree.Nodes[0].Expand();
+                // The old scheme's nodes are gone: the new server node takes the selection.
+                tree.SelectedNode = tree.Nodes[0];
             }
         }
 

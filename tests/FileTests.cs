@@ -40,6 +40,23 @@ namespace MasterOpc_Gui.Tests
         }
 
         [Fact]
+        public void NewSelectsTheNewServerInThePropertyGridAndTheValuesPage()
+        {
+            using (Gui gui = new Gui())
+            {
+                gui.Select(AddDevice(gui, "Device1"));
+                Gui.AnswerMessageBox(DialogResult.No);
+                gui.Click("New_MenuItem");
+                Gui.Pump(600);
+                Assert.Same(gui.Core.Server, gui.Tree.SelectedNode.Tag);
+                Assert.Same(gui.Core.Server, ((IRightPage)gui.Field<DynamicControlAdapter>("itemsControl").InnerControl).SelectedObject);
+                object shown = gui.Field<PropertyGrid>("propertyGrid1").SelectedObject;
+                System.ComponentModel.TypeDescriptor.GetProperties(shown)["Description"].SetValue(shown, "77");
+                Assert.Equal("77", gui.Core.Server.Description);
+            }
+        }
+
+        [Fact]
         public void SaveAsThenOpenGivesTheSameTreeAndTitle()
         {
             using (Gui gui = new Gui())

@@ -89,6 +89,30 @@ namespace MasterOpc_Gui.Tests
         }
 
         [Fact]
+        public void ValuesPageFollowsTheSelectionAwayFromAScrolledServerPage()
+        {
+            using (Gui gui = new Gui())
+            {
+                DeviceElement device = Device(gui, new string[30]);
+                for (int round = 0; round < 4; round++)
+                {
+                    if (round == 2)
+                    {
+                        gui.Click("ToRuntime_MenuItem");
+                    }
+                    gui.Select(gui.Core.Server);
+                    Gui.Pump(700);
+                    Assert.Equal(30, Table(((Items_View)gui.Field<DynamicControlAdapter>("itemsControl").InnerControl).DataGrid).Rows.Count);
+                    gui.Select(device.Children[0]);
+                    Gui.Pump(700);
+                    Items_View page = (Items_View)gui.Field<DynamicControlAdapter>("itemsControl").InnerControl;
+                    Assert.Same(device.Children[0], page.SelectedObject);
+                    Assert.Same(gui.Field<DynamicControlAdapter>("itemsControl"), page.Parent);
+                }
+            }
+        }
+
+        [Fact]
         public void DriverMethodFromTheContextMenuReadsTheVariable()
         {
             using (Gui gui = new Gui())
