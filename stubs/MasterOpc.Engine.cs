@@ -418,8 +418,8 @@ namespace MasterOpc.Engine
 
     #region Schemer
     /// <summary>
-    /// New, Load and Save of the scheme as XML. Save(fileName) writes a copy and leaves FileName as
-    /// it is; Load makes the loaded file the current one.
+    /// New, Load and Save of the scheme as XML. Load, and Save(fileName) of a project file, make
+    /// that file the current one.
     /// </summary>
     public class Schemer : ISchemer
     {
@@ -465,6 +465,11 @@ namespace MasterOpc.Engine
         public void Save(string fileName)
         {
             File.WriteAllText(fileName, SchemeXml.ToXml(SchemeXml.SchemeTag, new object[] { core.Root }));
+            // A file under another extension (Export's temporary file) is only a copy.
+            if (string.Equals(Path.GetExtension(fileName), "." + core.ProjectFileExtention, StringComparison.OrdinalIgnoreCase))
+            {
+                this.fileName = fileName;
+            }
         }
     }
     #endregion Schemer

@@ -57,23 +57,42 @@ namespace MasterOpc_Gui.Tests
         }
 
         [Fact]
-        public void SaveAsThenOpenGivesTheSameTreeAndTitle()
+        public void FirstSaveAndSaveAsMakeTheWrittenFileCurrentAndExportDoesNot()
         {
             using (Gui gui = new Gui())
             {
                 AddDevice(gui, "Device1").Children.Add(new GroupElement("Group1"));
                 string file = gui.File("plant.mopc");
                 Gui.AnswerFileDialog(file);
-                gui.Click("SaveAs_MenuItem");
-                Assert.True(File.Exists(file));
+                gui.Click("Save_MenuItem");
+                Assert.Equal("plant [ MasterOpc сервер - Имитатор устройств - Демо ] " + file, gui.Form.Text.Trim());
                 Assert.False(IsProjectChanged(gui));
+                AddDevice(gui, "Device2");
+                gui.Click("Save_MenuItem");
+                Assert.Contains("Device2", File.ReadAllText(file));
+
+                string other = gui.File("other.mopc");
+                AddDevice(gui, "Device3");
+                Gui.AnswerFileDialog(other);
+                gui.Click("SaveAs_MenuItem");
+                Assert.Equal("other [ MasterOpc сервер - Имитатор устройств - Демо ] " + other, gui.Form.Text.Trim());
+                Assert.Contains("Device3", File.ReadAllText(other));
+                Assert.DoesNotContain("Device3", File.ReadAllText(file));
+                gui.Click("SetAsDefault_MenuItem");
+                Assert.Equal(other, gui.Core.Config.DefaultFileName);
+
+                Gui.AnswerFileDialog(gui.File("export.xml"));
+                gui.Click("Export_MenuItem");
+                Gui.Pump(500);
+                Assert.Contains("Device3", File.ReadAllText(gui.File("export.xml")));
+                Assert.Equal("! other [ MasterOpc сервер - Имитатор устройств - Демо ] " + other, gui.Form.Text.Trim());
 
                 gui.Click("New_MenuItem");
                 Gui.AnswerFileDialog(file);
                 gui.Click("Open_MenuItem");
                 Gui.Pump(600);
                 Assert.Equal("plant [ MasterOpc сервер - Имитатор устройств - Демо ] " + file, gui.Form.Text.Trim());
-                Assert.Equal("Device1", gui.Tree.Nodes[0].Nodes[0].Text);
+                Assert.Equal("Device2", gui.Tree.Nodes[0].Nodes[1].Text);
                 Assert.Equal("Group1", gui.Tree.Nodes[0].Nodes[0].Nodes[0].Text);
             }
         }
