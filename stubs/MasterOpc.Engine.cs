@@ -452,6 +452,13 @@ namespace MasterOpc.Engine
             {
                 throw new FormatException(string.Format("Файл '{0}' не является конфигурацией MasterOpc", fileName));
             }
+            // The licence's limits hold for a loaded scheme as for one built in the editor.
+            string refusal = core.LicenseConstraints.CheckAdd((ServerElement)elements[0], new object[0]);
+            if (refusal != null)
+            {
+                core.AddMessage(string.Format("Файл '{0}' не загружен: {1}", fileName, refusal));
+                return;
+            }
             core.SetRoot((ServerElement)elements[0]);
             this.fileName = fileName;
             core.AddMessage(string.Format("Загружена конфигурация '{0}'", fileName));

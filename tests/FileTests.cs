@@ -98,6 +98,29 @@ namespace MasterOpc_Gui.Tests
         }
 
         [Fact]
+        public void OpenRefusesASchemePastTheLicenceLimits()
+        {
+            using (Gui gui = new Gui())
+            {
+                for (int i = 1; i <= 9; i++)
+                {
+                    gui.Core.Server.Children.Add(new DeviceElement("Device" + i));
+                }
+                Gui.Pump(600);
+                string file = gui.File("big.mopc");
+                gui.Core.Schemer.Save(file);
+                Gui.AnswerMessageBox(DialogResult.No);
+                gui.Click("New_MenuItem");
+                Gui.AnswerFileDialog(file);
+                gui.Click("Open_MenuItem");
+                Gui.Pump(600);
+                Assert.Contains("Файл '" + file + "' не загружен: Демо-лицензия: не более 8 элементов категории 'Устройства', добавление отменено", gui.Messages);
+                Assert.Empty(gui.Tree.Nodes[0].Nodes);
+                Assert.Equal("", gui.Core.Schemer.FileName);
+            }
+        }
+
+        [Fact]
         public void CancelledSaveAsLeavesAMessage()
         {
             using (Gui gui = new Gui())
