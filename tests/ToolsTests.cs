@@ -155,7 +155,10 @@ namespace MasterOpc_Gui.Tests
                 {
                     Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", old);
                 }
-                Assert.Contains("MasterOpc.chm", File.ReadAllText(output));
+                // StartupPath is the test host's folder; the build copies the program and its help to the test folder.
+                string handed = Path.GetFileName(File.ReadAllText(output).Trim());
+                Assert.Equal("MasterOpc.chm", handed);
+                Assert.True(File.Exists(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, handed)));
             }
         }
 
