@@ -63,6 +63,8 @@ namespace MasterOpc_Gui
             this.Controls.Add(this.Frames_Grid);
             this.Controls.Add(this.panel1);
             _dataTable = new DataTableHlp(typeof(LoggerFrame), dataTableName, Frames_Grid);
+            // Грид хранит не больше кадров, чем Logger.
+            _dataTable.RowsMaximum = ServerLogger.FramesMaximum;
 
             _timer.Interval = 500;
             _timer.Start();

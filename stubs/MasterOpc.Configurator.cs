@@ -820,7 +820,7 @@ namespace MasterOpc.Configurator
         {
             XmlDocument document = new XmlDocument();
             document.Load(srcFile);
-            document.InsertBefore(document.CreateComment(string.Format(" Экспорт конфигурации MasterOpc, {0} ", DateTime.Now)),
+            document.InsertBefore(document.CreateComment(string.Format(" Экспорт конфигурации OPC сервера, {0} ", DateTime.Now)),
                 document.DocumentElement);
             foreach (XmlElement node in document.DocumentElement.SelectNodes("//Server|//Device|//Group|//Variable"))
             {

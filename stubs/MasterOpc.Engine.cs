@@ -210,7 +210,7 @@ namespace MasterOpc.Engine
 
         public string ProjectFileDescription
         {
-            get { return "Конфигурации MasterOpc"; }
+            get { return "Конфигурации OPC сервера"; }
         }
 
         public IDriverInfo DriverInfo
@@ -450,7 +450,7 @@ namespace MasterOpc.Engine
                 ? SchemeXml.FromXml(document) : null;
             if (elements == null || elements.Count != 1 || !(elements[0] is ServerElement))
             {
-                throw new FormatException(string.Format("Файл '{0}' не является конфигурацией MasterOpc", fileName));
+                throw new FormatException(string.Format("Файл '{0}' не является конфигурацией OPC сервера", fileName));
             }
             // The licence's limits hold for a loaded scheme as for one built in the editor.
             string refusal = core.LicenseConstraints.CheckAdd((ServerElement)elements[0], new object[0]);
@@ -695,7 +695,7 @@ namespace MasterOpc.Engine
             if (document == null || document.DocumentElement.Name != LibraryTag)
             {
                 throw new UncompartibleLibraryException(string.Format(
-                    "Файл '{0}' не является библиотекой MasterOpc или несовместим с этой версией", fileName));
+                    "Файл '{0}' не является библиотекой OPC сервера или несовместим с этой версией", fileName));
             }
             return document;
         }

@@ -156,6 +156,28 @@ namespace MasterOpc_Gui.Tests
         }
 
         [Fact]
+        public void FramesGridKeepsTheLoggersFrameLimitAndTheNewestFrames()
+        {
+            using (Gui gui = new Gui())
+            {
+                DeviceElement device = Device(gui, "5");
+                gui.Click("menuItem29");
+                for (int i = 0; i < 600; i++)
+                {
+                    gui.Core.Processing.Driver.PollDevice(device);
+                }
+                Gui.Pump(700);
+                System.Threading.Thread.Sleep(20);
+                Variable(device, 0).DeviceValue = "6";
+                gui.Core.Processing.Driver.PollDevice(device);
+                Gui.Pump(700);
+                DataTable frames = Table(gui.Field<LogFrames_View>("framesControl").DataGrid);
+                Assert.Equal(DarkGray.OpcServer.ServerLogger.FramesMaximum, frames.Rows.Count);
+                Assert.Equal("1:1=6", frames.Rows[frames.Rows.Count - 1]["Data"]);
+            }
+        }
+
+        [Fact]
         public void FramesAreListedWhileRecordingAndSaved()
         {
             using (Gui gui = new Gui())
