@@ -392,7 +392,7 @@ namespace MasterOpc_Gui
         /// </summary>
         private void SaveMessage1()
         {
-            // Runs on the separate STA thread and only stores the result in statics; resetting ppp
+            // Runs through CreateT and only stores the result in statics; resetting ppp
             // releases the waiting UI loop.
             SaveFileDialog sfd = new SaveFileDialog();
             sfd.Filter = "Текст (*.txt)|*.txt|Все файлы (*.*)|*.*";
@@ -428,14 +428,19 @@ namespace MasterOpc_Gui
         }
 
         /// <summary>
-        /// Запускает метод в STA-потоке и ждет его завершения.
+        /// Запускает метод в STA-потоке и ждет его завершения (под Mono - в вызывающем потоке).
         /// </summary>
         /// <param name="Value">Метод.</param>
         private void CreateT(TV Value)
         {
-            // ppp == 2 means a dialog thread is already running; a second request returns at once.
+            // ppp == 2 means a dialog body is already running; a second request returns at once.
             if (ppp == 2) return;
             ppp = 2;
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                Value();
+                return;
+            }
             System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(Value));
             // File dialogs require a single-threaded apartment, hence the dedicated STA thread.
             t.SetApartmentState(System.Threading.ApartmentState.STA);
@@ -456,7 +461,7 @@ namespace MasterOpc_Gui
         /// <param name="e">EventArgs.</param>
         private void button_LoggerSave_Click(object sender, EventArgs e)
         {
-            // Blocks until the dialog thread finishes, then saves on the UI thread with its
+            // Blocks until the dialog body finishes, then saves on the UI thread with its
             // result.
             CreateT(new TV(SaveMessage1));
             SaveMessage2();

@@ -1070,8 +1070,8 @@ namespace MasterOpc_Gui
             // exception reaches the caller.
             OrderToSaveProject();
             PrivateFilter = filter;
-            // The file dialog runs on a separate thread through CreateT. OpenProject2 reads its
-            // results only after CreateT has returned.
+            // The file dialog runs through CreateT. OpenProject2 reads its results only after
+            // CreateT has returned.
             CreateT( new TV ( OpenProject1 ) );
             OpenProject2();
         }
@@ -1079,7 +1079,7 @@ namespace MasterOpc_Gui
 		string PrivateFilter = null;
 
 		/// <summary>
-		/// Dialog body that runs on the worker thread. It must set ppp to 0 when finished, or
+		/// Dialog body that CreateT runs. It must set ppp to 0 when finished, or
 		/// CreateT keeps waiting.
 		/// </summary>
 		private void OpenProject1()
@@ -1088,8 +1088,8 @@ namespace MasterOpc_Gui
             openDialog.Filter = this.PrivateFilter;
             openDialog.InitialDirectory =
                 Path.Combine( Application.StartupPath, "ServerConfig" );
-			// Stores the result in static fields because this method runs on another thread and
-			// cannot return values to the waiting caller.
+			// Stores the result in static fields because this method cannot return values to the
+			// waiting caller.
 			ResForDialog = openDialog.ShowDialog();
             NameFileForDialog = openDialog.FileName;
 			ppp = 0;
@@ -1130,17 +1130,24 @@ namespace MasterOpc_Gui
 
 		/// <summary>
 		/// Runs the given body on a separate STA thread and blocks the caller, while still pumping
-		/// messages, until the body signals completion through ppp. Results come back only through
+		/// messages, until the body signals completion through ppp. Under Mono, whose Windows Forms
+		/// does not serve windows of two threads safely, the body runs on the calling thread, so the
+		/// dialog's modal loop is the UI thread's own. Results come back only through
 		/// the static fields ResForDialog, NameFileForDialog and FileNameFromDialog.
 		/// </summary>
 		private void CreateT( TV Value )
 		{
-			// ppp equal to 2 means a dialog thread is already running. A second request returns at
+			// ppp equal to 2 means a dialog body is already running. A second request returns at
 			// once without running its body, so the caller then reads ResForDialog and
 			// NameFileForDialog left over from the earlier call.
 			if( ppp == 2 )
 				return;
 			ppp = 2;
+			if( Type.GetType( "Mono.Runtime" ) != null )
+			{
+				Value();
+				return;
+			}
 			// Runs the dialog on its own STA thread because common file dialogs need a
 			// single-threaded apartment. The calling UI thread stays here until the worker sets
 			// ppp back to 0, so every body passed to CreateT must clear ppp on every path or this
@@ -1160,7 +1167,7 @@ namespace MasterOpc_Gui
 		}
 
 		/// <summary>
-		/// Handshake flag shared with the dialog thread: 2 while a dialog body runs and 0 once it
+		/// Handshake flag shared with the dialog body: 2 while a dialog body runs and 0 once it
 		/// has finished. It is static, so it is shared by every MainForm instance.
 		/// </summary>
 		private static int ppp = 0;
@@ -1195,7 +1202,7 @@ namespace MasterOpc_Gui
 		}
 
 		/// <summary>
-		/// Save As dialog body that runs on the worker thread. ppp is cleared on every path so
+		/// Save As dialog body that CreateT runs. ppp is cleared on every path so
 		/// CreateT can return.
 		/// </summary>
 		private void SaveAsProject1()
@@ -1290,8 +1297,8 @@ namespace MasterOpc_Gui
 				saveDialog.Filter = ExportFileFilter;
 				saveDialog.RestoreDirectory = true;
 				DialogResult res = saveDialog.ShowDialog();
-				// ppp is cleared as soon as the dialog closes, so the UI thread resumes while this
-				// worker thread goes on to write the export.
+				// ppp is cleared as soon as the dialog closes, so on a worker thread the UI thread
+				// resumes while this thread goes on to write the export.
 				ppp = 0;
 				if (res == DialogResult.OK)
 				{
