@@ -148,7 +148,15 @@ namespace MasterOpc_Gui
                 sfd.Title = LoggerHlp.Strings.SaveFramesTitle;
                 if (sfd.ShowDialog(this) == DialogResult.OK)
                 {
-                    LoggerHlp.SaveTextFile(sfd.FileName, Logger);
+                    // Ошибка записи показывается пользователю.
+                    try
+                    {
+                        LoggerHlp.SaveTextFile(sfd.FileName, Logger);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(this, ex.Message, LoggerHlp.Strings.SaveFramesTitle);
+                    }
                 }
             }
         }

@@ -29,14 +29,16 @@ namespace MasterOpc_Gui
 				if (Logger.MessageAddedLastId > _messageAddedLastId)
 				{
 					// Reloads the whole message list and selects the last one, so the newest
-					// message stays visible.
+					// message stays visible. The last id is read before the list, so a message
+					// logged in between is loaded again on the next tick.
+					long lastId = Logger.MessageAddedLastId;
 					this.DataSource = MessagesVsTime( Logger.GetNewMessages(-1));
 					int count = Items.Count;
 					if (count > 0)
 					{
 						this.SelectedIndex = count -1;
 					}
-					_messageAddedLastId = Logger.MessageAddedLastId;
+					_messageAddedLastId = lastId;
 				}
 			}
 			// Runs on every tick, even with no logger, so the tooltip follows the selected text.

@@ -189,10 +189,10 @@ namespace MasterOpc_Gui
                 foreach (LoggerMessage message in messages)
                 {
                     _dataTable.AddRow(message);
+                    // The last shown id is that of the last message fetched, so a message logged
+                    // after the fetch is fetched on the next tick.
+                    _lastId = message.Id;
                 }
-                // Taken after the fetch; the last shown id is set to the logger's latest id at
-                // this point.
-                _lastId = Logger.MessageAddedLastId;
 
                 
             }
@@ -354,9 +354,12 @@ namespace MasterOpc_Gui
         private void button_LogerClear_Click(object sender, EventArgs e)
         {
             // Resetting _lastId to -1 makes the next tick fetch everything the logger holds again;
-            // throws if no logger or grid exists yet.
+            // with no logger there is nothing to clear, and with no grid yet no rows to clear.
+            if (Logger == null)
+                return;
             Logger.ClearMessages();
-            _dataTable.Clear();
+            if (_dataTable != null)
+                _dataTable.Clear();
             _lastId = -1;
         }
 
@@ -418,12 +421,13 @@ namespace MasterOpc_Gui
 
                     LoggerHlp.SaveTextFile(file, format, _dataTable.DataTable);
                 }
-                // Errors are traced rather than shown to the user.
                 ppp = 0;
             }
             catch (Exception ex)
             {
+                // Errors are traced and shown to the user.
                 TraceHlp.WriteException(ex);
+                MessageBox.Show(this, ex.Message, LoggerHlp.Strings.SaveMessagesTitle);
             }
         }
 
@@ -431,15 +435,16 @@ namespace MasterOpc_Gui
         /// Запускает метод в STA-потоке и ждет его завершения (под Mono - в вызывающем потоке).
         /// </summary>
         /// <param name="Value">Метод.</param>
-        private void CreateT(TV Value)
+        /// <returns>false, если метод не запускался: диалог уже открыт.</returns>
+        private bool CreateT(TV Value)
         {
-            // ppp == 2 means a dialog body is already running; a second request returns at once.
-            if (ppp == 2) return;
+            // ppp == 2 means a dialog body is already running; a second request returns false at once.
+            if (ppp == 2) return false;
             ppp = 2;
             if (Type.GetType("Mono.Runtime") != null)
             {
                 Value();
-                return;
+                return true;
             }
             System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(Value));
             // File dialogs require a single-threaded apartment, hence the dedicated STA thread.
@@ -452,6 +457,7 @@ namespace MasterOpc_Gui
                 System.Windows.Forms.Application.DoEvents();
                 MsgWaitForMultipleObjects(0, null, false, 300, QS_ALLEVENTS);
             }
+            return true;
         }
 
         /// <summary>
@@ -462,9 +468,9 @@ namespace MasterOpc_Gui
         private void button_LoggerSave_Click(object sender, EventArgs e)
         {
             // Blocks until the dialog body finishes, then saves on the UI thread with its
-            // result.
-            CreateT(new TV(SaveMessage1));
-            SaveMessage2();
+            // result; a click while the dialog is open saves nothing.
+            if (CreateT(new TV(SaveMessage1)))
+                SaveMessage2();
         }
 
         /// <summary>

@@ -458,7 +458,7 @@ namespace MasterOpc_Gui
         }
 
         /// <summary>
-        /// The timer is stopped before the fields are disposed, so update_Tick cannot touch
+        /// The timers are stopped before the fields are disposed, so their ticks cannot touch
         /// disposed objects.
         /// </summary>
         protected override void Dispose( bool disposing )
@@ -466,6 +466,8 @@ namespace MasterOpc_Gui
             if( disposing )
             {
                 DoneUpdateActionsTimer();
+                this.updateUiTimer.Stop();
+                this.updateUiTimer.Tick -= new EventHandler(this.timer_Tick);
                 Disposer.DisposeAllFields(this);
                 if( components != null )
                 {
@@ -774,8 +776,8 @@ namespace MasterOpc_Gui
         }
 
         /// <summary>
-        /// A DialogCancelException from the save prompt cancels the close. Any other exception is
-        /// only logged, and base.OnClosing is then skipped.
+        /// A DialogCancelException from the save prompt cancels the close. Any other exception, such
+        /// as a failed save, is logged, shown to the user and cancels the close too.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
@@ -792,6 +794,8 @@ namespace MasterOpc_Gui
             catch ( Exception exc )
             {
                 TraceHlp.WriteException( exc );
+                MessageBox.Show( this, exc.Message, "Сохранение" );
+                e.Cancel = true;
             }
         }
 
@@ -806,7 +810,7 @@ namespace MasterOpc_Gui
 		/// <summary>
 		/// Shows the save prompt only when the project changed. Yes saves, No continues without
 		/// saving, and Cancel throws DialogCancelException so the caller can abort the close, open
-		/// or new.
+		/// or new. A Save As cancelled after Yes leaves the project unnamed and throws the same way.
 		/// </summary>
 		private void OrderToSaveProject()
 		{
@@ -818,6 +822,8 @@ namespace MasterOpc_Gui
 				{
 					case DialogResult.Yes:
 						SaveProject();
+						if( INSATSystem.Library.StringHlp.IsEmpty( this.FileName ) )
+							throw new DialogCancelException();
 						break;
 					case DialogResult.Cancel:
 						throw new DialogCancelException("Сохранение");
@@ -1071,9 +1077,9 @@ namespace MasterOpc_Gui
             OrderToSaveProject();
             PrivateFilter = filter;
             // The file dialog runs through CreateT. OpenProject2 reads its results only after
-            // CreateT has returned.
-            CreateT( new TV ( OpenProject1 ) );
-            OpenProject2();
+            // CreateT has returned, and only when CreateT ran the dialog.
+            if( CreateT( new TV ( OpenProject1 ) ) )
+                OpenProject2();
         }
 
 		string PrivateFilter = null;
@@ -1133,20 +1139,21 @@ namespace MasterOpc_Gui
 		/// messages, until the body signals completion through ppp. Under Mono, whose Windows Forms
 		/// does not serve windows of two threads safely, the body runs on the calling thread, so the
 		/// dialog's modal loop is the UI thread's own. Results come back only through
-		/// the static fields ResForDialog, NameFileForDialog and FileNameFromDialog.
+		/// the static fields ResForDialog, NameFileForDialog and FileNameFromDialog. Returns false,
+		/// running nothing, when another dialog body is still running.
 		/// </summary>
-		private void CreateT( TV Value )
+		private bool CreateT( TV Value )
 		{
-			// ppp equal to 2 means a dialog body is already running. A second request returns at
-			// once without running its body, so the caller then reads ResForDialog and
-			// NameFileForDialog left over from the earlier call.
+			// ppp equal to 2 means a dialog body is already running. A second request returns
+			// false at once without running its body, so the caller reads no results left over from
+			// the earlier call.
 			if( ppp == 2 )
-				return;
+				return false;
 			ppp = 2;
 			if( Type.GetType( "Mono.Runtime" ) != null )
 			{
 				Value();
-				return;
+				return true;
 			}
 			// Runs the dialog on its own STA thread because common file dialogs need a
 			// single-threaded apartment. The calling UI thread stays here until the worker sets
@@ -1164,6 +1171,7 @@ namespace MasterOpc_Gui
 				Application.DoEvents();
 				MsgWaitForMultipleObjects( 0, null, false, 300 + 0, Qs_AllEvents );
 			}
+			return true;
 		}
 
 		/// <summary>
@@ -1197,8 +1205,8 @@ namespace MasterOpc_Gui
 		
 		private void SaveAsProject()
 		{
-			CreateT( new TV( SaveAsProject1 ) );
-			SaveAsProject2();
+			if( CreateT( new TV( SaveAsProject1 ) ) )
+				SaveAsProject2();
 		}
 
 		/// <summary>
@@ -1232,8 +1240,8 @@ namespace MasterOpc_Gui
 
 		/// <summary>
 		/// A dialog result of Cancel is turned into DialogCancelException and caught here. The
-		/// cancel is only reported as a message, and callers such as SaveProject see a normal
-		/// return.
+		/// cancel is reported as a message, and callers such as SaveProject see a normal return;
+		/// OrderToSaveProject sees the project still unnamed.
 		/// </summary>
 		private void SaveAsProject2()
 		{
@@ -1297,8 +1305,8 @@ namespace MasterOpc_Gui
 				saveDialog.Filter = ExportFileFilter;
 				saveDialog.RestoreDirectory = true;
 				DialogResult res = saveDialog.ShowDialog();
-				// ppp is cleared as soon as the dialog closes, so on a worker thread the UI thread
-				// resumes while this thread goes on to write the export.
+				// ppp is cleared as soon as the dialog closes; the export below is written on the
+				// UI thread through Invoke, so it neither races with edits nor uses the form from here.
 				ppp = 0;
 				if (res == DialogResult.OK)
 				{
@@ -1307,15 +1315,18 @@ namespace MasterOpc_Gui
 			}
 			// A cancelled dialog leaves fName null and nothing is exported.
 			if (fName == null) return;
-            using ( new ShowWaitCursor( this ) )
+            this.Invoke( new TV( delegate
             {
-                using ( TempFileDeleter deleter = new TempFileDeleter() )
+                using ( new ShowWaitCursor( this ) )
                 {
-                    string tempFileName = deleter.Name;
-                    this.Schemer.Save( tempFileName );
-                    MasterOpc.Configurator.SaveLoadPersist.AddCommentary( tempFileName, fName );
+                    using ( TempFileDeleter deleter = new TempFileDeleter() )
+                    {
+                        string tempFileName = deleter.Name;
+                        this.Schemer.Save( tempFileName );
+                        MasterOpc.Configurator.SaveLoadPersist.AddCommentary( tempFileName, fName );
+                    }
                 }
-            }
+            } ) );
 		}
 
         /// <summary>
@@ -1896,8 +1907,7 @@ namespace MasterOpc_Gui
         /// </summary>
         private void action_Edit_LoadLibrary_Execute( object sender, NineRays.Windows.Actions.ActionExecuteEventArgs e )
         {
-            CreateT( new TV( action_Edit_LoadLibrary_Execute1 ) );
-            if ( ResForDialog == DialogResult.OK )
+            if ( CreateT( new TV( action_Edit_LoadLibrary_Execute1 ) ) && ResForDialog == DialogResult.OK )
             {
                 try
                 {

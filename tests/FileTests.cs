@@ -210,6 +210,24 @@ namespace MasterOpc_Gui.Tests
                 Assert.True(gui.Form.Visible);
                 Assert.Contains("Сохранение действие отменено", gui.Messages);
 
+                Gui.AnswerMessageBox(DialogResult.Yes, () => Gui.AnswerFileDialog(null));
+                gui.Form.Close();
+                Gui.Pump(300);
+                Assert.True(gui.Form.Visible);
+
+                string folder = gui.File("gone");
+                Directory.CreateDirectory(folder);
+                Gui.AnswerFileDialog(Path.Combine(folder, "plant.mopc"));
+                gui.Click("SaveAs_MenuItem");
+                AddDevice(gui, "Device2");
+                Directory.Delete(folder, true);
+                Gui.MessageBoxText = null;
+                Gui.AnswerMessageBox(DialogResult.Yes, () => Gui.AnswerMessageBox(DialogResult.OK));
+                gui.Form.Close();
+                Gui.Pump(300);
+                Assert.True(gui.Form.Visible);
+                Assert.Contains("plant.mopc", Gui.MessageBoxText);
+
                 Gui.AnswerMessageBox(DialogResult.No);
                 gui.Form.Close();
                 Gui.Pump(300);

@@ -130,6 +130,12 @@ namespace MasterOpc_Gui.Tests
         [Fact]
         public void MessagesAreListedSavedAndCleared()
         {
+            MasterOpc.Engine.DesignCore core = new MasterOpc.Engine.DesignCore(Path.Combine(Path.GetTempPath(), "mopc_test_" + System.Guid.NewGuid().ToString("N")));
+            using (MainForm form = new MainForm(core, new MasterOpc.Engine.CoreLocker(core)))
+            {
+                form.Show();
+                ((Button)Gui.Private(Gui.Private(form, "loggerControl"), "button_LogerClear")).PerformClick();
+            }
             using (Gui gui = new Gui())
             {
                 gui.Core.AddMessage("Первое");
@@ -147,6 +153,10 @@ namespace MasterOpc_Gui.Tests
                 Assert.Equal(2, lines.Length);
                 Assert.StartsWith("     2, ", lines[1]);
                 Assert.EndsWith(", Второе", lines[1]);
+                Gui.MessageBoxText = null;
+                Gui.AnswerFileDialog(Path.Combine(gui.File("missing"), "m.txt"), () => Gui.AnswerMessageBox(DialogResult.OK));
+                ((Button)Gui.Private(page, "button_LoggerSave")).PerformClick();
+                Assert.Contains("m.txt", Gui.MessageBoxText);
 
                 ((Button)Gui.Private(page, "button_LogerClear")).PerformClick();
                 Gui.Pump(700);
@@ -207,6 +217,10 @@ namespace MasterOpc_Gui.Tests
                 string[] lines = File.ReadAllLines(file);
                 Assert.Equal(6, lines.Length);
                 Assert.Contains("Device1 <- 1:1=5", lines[5]);
+                Gui.MessageBoxText = null;
+                Gui.AnswerFileDialog(Path.Combine(gui.File("missing"), "f.txt"), () => Gui.AnswerMessageBox(DialogResult.OK));
+                ((Button)Gui.Private(page, "button_Save")).PerformClick();
+                Assert.Contains("f.txt", Gui.MessageBoxText);
             }
         }
     }
