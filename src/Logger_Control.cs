@@ -373,12 +373,12 @@ namespace MasterOpc_Gui
         /// <summary>
         /// Состояние потока диалога сохранения.
         /// </summary>
-        static int ppp = 0;
+        static int dialogState = 0;
 
         /// <summary>
         /// Делегат для запуска в отдельном потоке.
         /// </summary>
-        delegate void TV();
+        delegate void DialogBody();
 
         /// <summary>
         /// Результат диалога сохранения.
@@ -393,22 +393,22 @@ namespace MasterOpc_Gui
         /// <summary>
         /// Показывает диалог выбора файла.
         /// </summary>
-        private void SaveMessage1()
+        private void ShowSaveMessagesDialog()
         {
-            // Runs through CreateT and only stores the result in statics; resetting ppp
+            // Runs through RunDialog and only stores the result in statics; resetting dialogState
             // releases the waiting UI loop.
             SaveFileDialog sfd = new SaveFileDialog();
             sfd.Filter = "Текст (*.txt)|*.txt|Все файлы (*.*)|*.*";
             sfd.Title = LoggerHlp.Strings.SaveMessagesTitle;
             ResForDialog = sfd.ShowDialog();
             NameFileForDialog = sfd.FileName;
-            ppp = 0;
+            dialogState = 0;
         }
 
         /// <summary>
         /// Сохраняет сообщения в выбранный файл.
         /// </summary>
-        private void SaveMessage2()
+        private void SaveMessagesFromDialog()
         {
             try
             {
@@ -421,7 +421,7 @@ namespace MasterOpc_Gui
 
                     LoggerHlp.SaveTextFile(file, format, _dataTable.DataTable);
                 }
-                ppp = 0;
+                dialogState = 0;
             }
             catch (Exception ex)
             {
@@ -434,25 +434,26 @@ namespace MasterOpc_Gui
         /// <summary>
         /// Запускает метод в STA-потоке и ждет его завершения (под Mono - в вызывающем потоке).
         /// </summary>
-        /// <param name="Value">Метод.</param>
+        /// <param name="body">Метод.</param>
         /// <returns>false, если метод не запускался: диалог уже открыт.</returns>
-        private bool CreateT(TV Value)
+        private bool RunDialog(DialogBody body)
         {
-            // ppp == 2 means a dialog body is already running; a second request returns false at once.
-            if (ppp == 2) return false;
-            ppp = 2;
+            // dialogState == 2 means a dialog body is already running; a second request returns
+            // false at once.
+            if (dialogState == 2) return false;
+            dialogState = 2;
             if (Type.GetType("Mono.Runtime") != null)
             {
-                Value();
+                body();
                 return true;
             }
-            System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(Value));
+            System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(body));
             // File dialogs require a single-threaded apartment, hence the dedicated STA thread.
             t.SetApartmentState(System.Threading.ApartmentState.STA);
             t.Start();
             // Keeps the UI responsive while waiting, pumping messages and sleeping up to 300 ms
             // per round.
-            while (ppp == 2)
+            while (dialogState == 2)
             {
                 System.Windows.Forms.Application.DoEvents();
                 MsgWaitForMultipleObjects(0, null, false, 300, QS_ALLEVENTS);
@@ -469,8 +470,8 @@ namespace MasterOpc_Gui
         {
             // Blocks until the dialog body finishes, then saves on the UI thread with its
             // result; a click while the dialog is open saves nothing.
-            if (CreateT(new TV(SaveMessage1)))
-                SaveMessage2();
+            if (RunDialog(new DialogBody(ShowSaveMessagesDialog)))
+                SaveMessagesFromDialog();
         }
 
         /// <summary>

@@ -799,11 +799,11 @@ namespace MasterOpc_Gui
             }
         }
 
-		private void OrderToSaveProject1()
+		private void ShowSaveProjectPrompt()
 		{
 			string FN = INSATSystem.Library.StringHlp.IsEmpty( this.FileName ) ? "проекте" : this.FileName;
 			ResForDialog = MessageBox.Show(this, string.Format("Сохранить изменения в {0} ?",FN), "Сохранение", MessageBoxButtons.YesNoCancel);
-			ppp = 0;
+			dialogState = 0;
 			return;
 		}
 
@@ -1076,19 +1076,19 @@ namespace MasterOpc_Gui
             // exception reaches the caller.
             OrderToSaveProject();
             PrivateFilter = filter;
-            // The file dialog runs through CreateT. OpenProject2 reads its results only after
-            // CreateT has returned, and only when CreateT ran the dialog.
-            if( CreateT( new TV ( OpenProject1 ) ) )
-                OpenProject2();
+            // The file dialog runs through RunDialog. OpenProjectFromDialog reads its results only
+            // after RunDialog has returned, and only when RunDialog ran the dialog.
+            if( RunDialog( new DialogBody ( ShowOpenProjectDialog ) ) )
+                OpenProjectFromDialog();
         }
 
 		string PrivateFilter = null;
 
 		/// <summary>
-		/// Dialog body that CreateT runs. It must set ppp to 0 when finished, or
-		/// CreateT keeps waiting.
+		/// Dialog body that RunDialog runs. It must set dialogState to 0 when finished, or
+		/// RunDialog keeps waiting.
 		/// </summary>
-		private void OpenProject1()
+		private void ShowOpenProjectDialog()
 		{
             OpenFileDialog openDialog = new OpenFileDialog();
             openDialog.Filter = this.PrivateFilter;
@@ -1098,7 +1098,7 @@ namespace MasterOpc_Gui
 			// waiting caller.
 			ResForDialog = openDialog.ShowDialog();
             NameFileForDialog = openDialog.FileName;
-			ppp = 0;
+			dialogState = 0;
 			return;
 		}
 
@@ -1106,7 +1106,7 @@ namespace MasterOpc_Gui
 		/// Loads the chosen file only when the dialog returned OK. Afterwards it resets the change
 		/// baseline so the freshly loaded project does not count as modified.
 		/// </summary>
-		private void OpenProject2()
+		private void OpenProjectFromDialog()
 		{
 			try
 			{
@@ -1122,51 +1122,51 @@ namespace MasterOpc_Gui
                         UpdateSchemeChangeTick();
                     }
 				}
-				ppp = 0;
+				dialogState = 0;
 			}
 			catch(DialogCancelException ex)
 			{
-				ppp = 0;
+				dialogState = 0;
 				TraceHlp.WriteException(ex);
 			}
 			return;
 		}
 
-		private delegate void TV();
+		private delegate void DialogBody();
 
 		/// <summary>
 		/// Runs the given body on a separate STA thread and blocks the caller, while still pumping
-		/// messages, until the body signals completion through ppp. Under Mono, whose Windows Forms
-		/// does not serve windows of two threads safely, the body runs on the calling thread, so the
-		/// dialog's modal loop is the UI thread's own. Results come back only through
+		/// messages, until the body signals completion through dialogState. Under Mono, whose Windows
+		/// Forms does not serve windows of two threads safely, the body runs on the calling thread, so
+		/// the dialog's modal loop is the UI thread's own. Results come back only through
 		/// the static fields ResForDialog, NameFileForDialog and FileNameFromDialog. Returns false,
 		/// running nothing, when another dialog body is still running.
 		/// </summary>
-		private bool CreateT( TV Value )
+		private bool RunDialog( DialogBody body )
 		{
-			// ppp equal to 2 means a dialog body is already running. A second request returns
-			// false at once without running its body, so the caller reads no results left over from
-			// the earlier call.
-			if( ppp == 2 )
+			// dialogState equal to 2 means a dialog body is already running. A second request
+			// returns false at once without running its body, so the caller reads no results left
+			// over from the earlier call.
+			if( dialogState == 2 )
 				return false;
-			ppp = 2;
+			dialogState = 2;
 			if( Type.GetType( "Mono.Runtime" ) != null )
 			{
-				Value();
+				body();
 				return true;
 			}
 			// Runs the dialog on its own STA thread because common file dialogs need a
 			// single-threaded apartment. The calling UI thread stays here until the worker sets
-			// ppp back to 0, so every body passed to CreateT must clear ppp on every path or this
-			// loop never exits.
-			Thread thread = new Thread( new System.Threading.ThreadStart( Value.Invoke ) );
+			// dialogState back to 0, so every body passed to RunDialog must clear dialogState on every
+			// path or this loop never exits.
+			Thread thread = new Thread( new System.Threading.ThreadStart( body.Invoke ) );
 			thread.SetApartmentState( ApartmentState.STA );
 			thread.Start();
 			// Pumps the message queue with Application.DoEvents so the main window keeps painting
 			// while the dialog thread runs. MsgWaitForMultipleObjects with no handles and a 300 ms
 			// limit blocks until input arrives or the time runs out, so the loop does not spin the
 			// CPU.
-			while(ppp == 2)
+			while(dialogState == 2)
 			{
 				Application.DoEvents();
 				MsgWaitForMultipleObjects( 0, null, false, 300 + 0, Qs_AllEvents );
@@ -1178,10 +1178,10 @@ namespace MasterOpc_Gui
 		/// Handshake flag shared with the dialog body: 2 while a dialog body runs and 0 once it
 		/// has finished. It is static, so it is shared by every MainForm instance.
 		/// </summary>
-		private static int ppp = 0;
+		private static int dialogState = 0;
 
 		/// <summary>
-		/// Result of the last dialog run through CreateT. It is static and starts at OK, so a
+		/// Result of the last dialog run through RunDialog. It is static and starts at OK, so a
 		/// caller that reads it when no dialog body has run sees OK.
 		/// </summary>
 		static private DialogResult ResForDialog = DialogResult.OK;
@@ -1193,8 +1193,8 @@ namespace MasterOpc_Gui
 			uint dwMilliseconds,  uint dwWakeMask );
 
 		/// <summary>
-		/// File name picked in the last Open or Save As dialog run through CreateT. The caller
-		/// reads it after CreateT returns.
+		/// File name picked in the last Open or Save As dialog run through RunDialog. The caller
+		/// reads it after RunDialog returns.
 		/// </summary>
 		static private string NameFileForDialog = string.Empty;
 
@@ -1205,15 +1205,15 @@ namespace MasterOpc_Gui
 		
 		private void SaveAsProject()
 		{
-			if( CreateT( new TV( SaveAsProject1 ) ) )
-				SaveAsProject2();
+			if( RunDialog( new DialogBody( ShowSaveAsProjectDialog ) ) )
+				SaveAsProjectFromDialog();
 		}
 
 		/// <summary>
-		/// Save As dialog body that CreateT runs. ppp is cleared on every path so
-		/// CreateT can return.
+		/// Save As dialog body that RunDialog runs. dialogState is cleared on every path so
+		/// RunDialog can return.
 		/// </summary>
-		private void SaveAsProject1()
+		private void ShowSaveAsProjectDialog()
 		{
 			try
 			{
@@ -1227,14 +1227,14 @@ namespace MasterOpc_Gui
 
                 ResForDialog = saveDialog.ShowDialog();
 				NameFileForDialog = saveDialog.FileName;
-				ppp = 0;
+				dialogState = 0;
 			}
 			catch(DialogCancelException ex)
 			{
-				ppp = 0;
+				dialogState = 0;
                 Core.AddMessage(ex.Message);
 			}
-			ppp = 0;
+			dialogState = 0;
 		}
 
 
@@ -1243,7 +1243,7 @@ namespace MasterOpc_Gui
 		/// cancel is reported as a message, and callers such as SaveProject see a normal return;
 		/// OrderToSaveProject sees the project still unnamed.
 		/// </summary>
-		private void SaveAsProject2()
+		private void SaveAsProjectFromDialog()
 		{
 			try
 			{
@@ -1261,10 +1261,10 @@ namespace MasterOpc_Gui
 			}
 			catch(DialogCancelException ex)
 			{
-				ppp = 0;
+				dialogState = 0;
 				Core.AddMessage(ex.Message);
 			}
-			ppp = 0;
+			dialogState = 0;
 		}
 
 		/// <summary>
@@ -1289,7 +1289,7 @@ namespace MasterOpc_Gui
 
 		private void ExportProject()
 		{
-			CreateT( new TV( ExportProject1 ) );
+			RunDialog( new DialogBody( ExportProjectWithDialog ) );
 		}
 
 		/// <summary>
@@ -1297,7 +1297,7 @@ namespace MasterOpc_Gui
 		/// file from it. The using block disposes the TempFileDeleter after the export file is
 		/// written.
 		/// </summary>
-		private void ExportProject1()
+		private void ExportProjectWithDialog()
 		{
 			string fName = null;
 			using ( SaveFileDialog saveDialog = new SaveFileDialog() )
@@ -1305,9 +1305,9 @@ namespace MasterOpc_Gui
 				saveDialog.Filter = ExportFileFilter;
 				saveDialog.RestoreDirectory = true;
 				DialogResult res = saveDialog.ShowDialog();
-				// ppp is cleared as soon as the dialog closes; the export below is written on the
+				// dialogState is cleared as soon as the dialog closes; the export below is written on the
 				// UI thread through Invoke, so it neither races with edits nor uses the form from here.
-				ppp = 0;
+				dialogState = 0;
 				if (res == DialogResult.OK)
 				{
 					fName = saveDialog.FileName;
@@ -1315,7 +1315,7 @@ namespace MasterOpc_Gui
 			}
 			// A cancelled dialog leaves fName null and nothing is exported.
 			if (fName == null) return;
-            this.Invoke( new TV( delegate
+            this.Invoke( new MethodInvoker( delegate
             {
                 using ( new ShowWaitCursor( this ) )
                 {
@@ -1876,9 +1876,9 @@ namespace MasterOpc_Gui
 
         /// <summary>
         /// Dialog body for loading a library. It sets ResForDialog and FileNameFromDialog on both
-        /// branches, then releases CreateT through ppp.
+        /// branches, then releases RunDialog through dialogState.
         /// </summary>
-        private void action_Edit_LoadLibrary_Execute1()
+        private void ShowLoadLibraryDialog()
         {
             using ( OpenFileDialog openDialog = new OpenFileDialog() )
             {
@@ -1897,17 +1897,17 @@ namespace MasterOpc_Gui
                     FileNameFromDialog = null;
                 }
             }
-            ppp = 0;
+            dialogState = 0;
         }
 
         /// <summary>
-        /// The library file dialog runs through CreateT. The library is loaded only when the dialog
-        /// returned OK. A version mismatch is shown to the user, and any other error is only
+        /// The library file dialog runs through RunDialog. The library is loaded only when the
+        /// dialog returned OK. A version mismatch is shown to the user, and any other error is only
         /// logged.
         /// </summary>
         private void action_Edit_LoadLibrary_Execute( object sender, NineRays.Windows.Actions.ActionExecuteEventArgs e )
         {
-            if ( CreateT( new TV( action_Edit_LoadLibrary_Execute1 ) ) && ResForDialog == DialogResult.OK )
+            if ( RunDialog( new DialogBody( ShowLoadLibraryDialog ) ) && ResForDialog == DialogResult.OK )
             {
                 try
                 {
