@@ -47,8 +47,7 @@ namespace MasterOpc_Gui
                 LoggerFrame[] lframes = logger.GetNewFrames(System.DateTime.MinValue);
                 foreach (LoggerFrame lframe in lframes)
                 {
-                    string str = lframe.FullString;
-                    sw.WriteLine(str);
+                    sw.WriteLine(lframe.FullString);
                 }
             }
         }

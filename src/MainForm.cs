@@ -1169,7 +1169,7 @@ namespace MasterOpc_Gui
 			while(dialogState == 2)
 			{
 				Application.DoEvents();
-				MsgWaitForMultipleObjects( 0, null, false, 300 + 0, Qs_AllEvents );
+				MsgWaitForMultipleObjects( 0, null, false, 300, Qs_AllEvents );
 			}
 			return true;
 		}
@@ -1186,7 +1186,7 @@ namespace MasterOpc_Gui
 		/// </summary>
 		static private DialogResult ResForDialog = DialogResult.OK;
 
-		private const uint Qs_AllEvents = ( 0 + 0x0001 + 0x0002 + 0x0004 + 0x0008 + 0x0010 + 0x0020 + 0x0040 + 0x0080 + 0x0100);
+		private const uint Qs_AllEvents = ( 0x0001 + 0x0002 + 0x0004 + 0x0008 + 0x0010 + 0x0020 + 0x0040 + 0x0080 + 0x0100);
 
 		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint="MsgWaitForMultipleObjects" )]
 		private static extern int MsgWaitForMultipleObjects(int nCount,  System.IntPtr[] pHandles, bool bWaitAll,
@@ -1833,7 +1833,7 @@ namespace MasterOpc_Gui
                 using ( SimpleInput input = new SimpleInput() )
                 {
                     input.Type = typeof( string );
-                    input.Value = string.Format( "Библиотека" );
+                    input.Value = "Библиотека";
                     input.Text = "Имя библиотеки";
                     if ( input.ShowDialog( this ) == DialogResult.OK )
                     {

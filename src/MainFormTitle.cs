@@ -51,13 +51,11 @@ namespace MasterOpc_Gui
         /// </summary>
         public static string CreateTitleText(string fileName, string defaultFileName, IDriverInfo driverInfo, IToolkitFeatures toolkitFeatures)
         {
-            string currentFileName = fileName;
-
             // Группа 2 - имя конфигурации (с расширением для пользовательских файлов и без него для дефолтного!!!)
-            string scheme = (fileName != String.Empty) ? Path.GetFileNameWithoutExtension(currentFileName) : DefaultConfigurationName;
+            string scheme = (fileName != String.Empty) ? Path.GetFileNameWithoutExtension(fileName) : DefaultConfigurationName;
             // Группа 1 - признак того, что имя конфигурации - изначально заданное непосредственно в бинарном файле,
             // на основании которого загружается данная конфигурация
-            string defaultness = ((!StringHlp.IsEmpty(defaultFileName)) && (defaultFileName == currentFileName)) ? DefaultnessSign : String.Empty;
+            string defaultness = ((!StringHlp.IsEmpty(defaultFileName)) && (defaultFileName == fileName)) ? DefaultnessSign : String.Empty;
             //
             // Группа 3 - Наименование программы
             //
@@ -69,7 +67,7 @@ namespace MasterOpc_Gui
                 scheme,      // Группа 2
                 MasterOpc_Server,  // Группа 3
                 driverInfo.DriverDisplayName, // Группа 4
-                currentFileName, // Группа 5
+                fileName, // Группа 5
                 toolkitFeatures.ToolkitBuildKind == ToolkitBuildKind.Demo ? " - Демо" : ""); // Группа 6
             return outTitle;
         }

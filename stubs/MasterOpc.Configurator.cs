@@ -1,6 +1,6 @@
 // Stand-in for the scheme part of the MasterOpc server engine (namespace MasterOpc.Configurator):
 // the OPC address space server → devices → groups → variables with the few properties the
-// configurator's jobs need, change ticks that grow on every edit, the XML form of a scheme, the
+// configurator uses, change ticks that grow on every edit, the XML form of a scheme, the
 // property converter and the export commentary. Part of the plain stand-in of the server engine.
 using System;
 using System.Collections;
